@@ -145,10 +145,8 @@ namespace AnimeViewer
                     //Log the download
 
                     string img = Convert.ToBase64String(imgToByteArray(this.img));
-                    // Text was built as title + "-" + episode. Only the first two pieces are used,
-                    // so this assumes neither part contains '-'.
-                    string animeName = Text.Split('-')[0];
-                    string animeEpisode = Text.Split('-')[1];
+                    string animeName = animeTitle;
+                    string animeEpisode = this.animeEpisode;
                     // The date is taken in UTC and written as day/month/year.
                     string date = DateTime.UtcNow.Date.ToString("dd/MM/yyyy");
 
@@ -212,10 +210,9 @@ namespace AnimeViewer
                     // which avoids dividing by zero.
                     if (elapsedTime.TotalSeconds >= 1)
                     {
-                        // The elapsed time is truncated to whole seconds first. Example: 3,500,000
-                        // bytes after 2.7 s gives 3,500,000 / 2 = 1,750,000, which is shown as
-                        // 1.75 Mb/s.
-                        bytesPerSecond = e.BytesReceived / (long)elapsedTime.TotalSeconds;
+                        // Example: 3,500,000 bytes after 2.7 s gives about 1,296,296, which is shown
+                        // as 1.296296 Mb/s.
+                        bytesPerSecond = e.BytesReceived / (float)elapsedTime.TotalSeconds;
                     }
                 }
 
@@ -262,12 +259,12 @@ namespace AnimeViewer
             }
             else
             {
-                unit = "KB"; 
+                unit = "B"; 
             }
             text = $"{num:0.00}"+" "+unit;
             return text;
         }
-        string fileName = @"Resources\downloads.avd";
+        string fileName = @"Resources/downloads.avd";
         void logToDownloads(string imageBytes,string animeName,string animeEpisode,string downloadDate, string filePath)
         {
             // One line per download with fields separated by ';'. The image is base64 text, so it
@@ -731,6 +728,7 @@ namespace AnimeViewer
             this.axWindowsMediaPlayer1.OcxState = ((AxHost.State)(resources.GetObject("axWindowsMediaPlayer1.OcxState")));
             this.axWindowsMediaPlayer1.Size = new Size(1038, 593);
             this.axWindowsMediaPlayer1.TabIndex = 9;
+            this.axWindowsMediaPlayer1.PlayStateChange += new AxWMPLib._WMPOCXEvents_PlayStateChangeEventHandler(this.AxWindowsMediaPlayer1_PlayStateChange);
             // 
             // progressBar1
             // 
