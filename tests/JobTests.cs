@@ -115,9 +115,13 @@ namespace AnimeViewer.Tests
         [Test]
         public void PlayingTakesTheVideoFromThe16thScriptAndTheDubWhenPreferred()
         {
-            Assert.That(Media(Play(1)).URL, Is.EqualTo(site + "video/sky-high-knights/1/sub.mp4"));
-            Settings.Default["PreferDubs"] = true;
             AnimePlayer player = Play(1);
+            Assert.That(Media(player).URL, Is.EqualTo(site + "video/sky-high-knights/1/sub.mp4"));
+            Thread.Sleep(1000);
+            Application.DoEvents();
+            Assert.That(Media(player).Ctlcontrols.currentPosition, Is.GreaterThan(0.9), "the page stops loading once the video plays");
+            Settings.Default["PreferDubs"] = true;
+            player = Play(1);
             Assert.That(Media(player).URL, Is.EqualTo(site + "video/sky-high-knights/1/dub.mp4"));
             Assert.That(Item(player, "LanguageIndicator").Text, Is.EqualTo("English dubbed"));
             Assert.That(Media(Play(3)).URL, Is.EqualTo(site + "video/sky-high-knights/3/sub.mp4"), "an episode with no dub plays subbed");

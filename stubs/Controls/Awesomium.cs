@@ -33,7 +33,8 @@ namespace Awesomium.Windows.Forms
 
         public bool IsDocumentReady { get; private set; }
 
-        // DocumentReady comes once the HTML has arrived, and once more when the page has finished loading.
+        // DocumentReady comes once the HTML has arrived, and once more half a second later, when the
+        // page has finished loading.
         public Uri Source
         {
             get { return source; }
@@ -51,11 +52,13 @@ namespace Awesomium.Windows.Forms
                     page.LoadHtml(e.Result);
                     IsDocumentReady = true;
                     DocumentReady?.Invoke(this, new DocumentReadyEventArgs());
-                    BeginInvoke((Action)(() =>
+                    Timer loaded = new Timer { Interval = 500, Enabled = true };
+                    loaded.Tick += (tick, args) =>
                     {
+                        loaded.Dispose();
                         if (current == navigation)
                             DocumentReady?.Invoke(this, new DocumentReadyEventArgs());
-                    }));
+                    };
                 };
                 webClient.DownloadStringAsync(value);
             }
