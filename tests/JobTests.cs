@@ -7,7 +7,6 @@ using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using AnimeViewer;
 using AnimeViewer.Properties;
 using AxWMPLib;
 using NUnit.Framework;
