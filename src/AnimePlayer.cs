@@ -148,7 +148,7 @@ namespace AnimeViewer
                     string animeName = animeTitle;
                     string animeEpisode = this.animeEpisode;
                     // The date is taken in UTC and written as day/month/year.
-                    string date = DateTime.UtcNow.Date.ToString("dd/MM/yyyy");
+                    string date = DateTime.UtcNow.Date.ToString("dd'/'MM'/'yyyy");
 
                     
 
@@ -183,9 +183,9 @@ namespace AnimeViewer
         void CompletedDownload(object sender, AsyncCompletedEventArgs e)
         {
             progressBar1.Visible = false;
-            // The bar reaches 100 only when every byte arrived, so a cancelled or failed download
+            // The bar reaches 100 only when every byte arrived, and a cancelled or failed download
             // closes without the message.
-            if (progressBar1.Value == 100)
+            if (progressBar1.Value == 100 && e.Error == null && !e.Cancelled)
             {
                 MessageBox.Show("Download Finished !!");
             }
@@ -475,11 +475,11 @@ namespace AnimeViewer
             }
 
 
-            // Keeps the text between the first double quote and the last character. The link must
-            // contain a quote, and its last character is taken to be the closing quote. Example:
+            // Keeps the text between the first double quote and the last character, which is taken
+            // to be the closing quote; with no quote, or no line at all, the link is empty. Example:
             // `var file="ab"` has 13 characters. The quote is at index 9, so i = 10 and length =
             // 12, and Substring(10, 2) gives "ab".
-            string cleanLink = uncleanLink.Substring(i,length-i);
+            string cleanLink = uncleanLink.Substring(i,Math.Max(length-i,0));
 
             //Done cleaning
             return cleanLink;
@@ -587,9 +587,9 @@ namespace AnimeViewer
                                 HtmlNode[] scripts = doc.DocumentNode.SelectNodes(".//script").ToArray<HtmlNode>(); //Extract all the scripts in order to locate the one containing the video URL
 
                                 // The video link is read from the sixteenth script (index 15), and
-                                // only when the page has more than 16 scripts. With fewer, nothing
-                                // plays and downloading stays disabled.
-                                if (scripts.Length > 16)
+                                // only when the page has more than 16 scripts and that one holds a
+                                // link. Otherwise nothing plays and downloading stays disabled.
+                                if (scripts.Length > 16 && extractVideoURL(scripts[15].InnerText) != "")
                                 {
                                     videoUrl = extractVideoURL(scripts[15].InnerText);
 

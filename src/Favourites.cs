@@ -367,8 +367,8 @@ namespace AnimeViewer
         //search for an anime with the string inside using AnimeNames
         void Search()
         {
-            // Runs on a worker thread that TextBox1_TextChanged waits on, and only fills
-            // favEntries. The caller shows the entries and adds them to the panel.
+            // Runs on the UI thread, so the entries' timers tick, and only fills favEntries. The
+            // caller shows the entries and adds them to the panel.
             if (searchString != "Search" && searchString.Length > 0)
             {
                 for (int i = 0; i < animeNames.Count; i++)
@@ -380,7 +380,6 @@ namespace AnimeViewer
                         try
                         {
                             string[] sArr = fileDataList[i].Split('~');
-                            animeNames.Add(sArr[1]);
                             //0 = image in base64
                             //1 = anime title
                             //2 = anime link
@@ -406,7 +405,6 @@ namespace AnimeViewer
                 foreach (string s in fileDataList)
                 {
                     string[] sArr = s.Split('~');
-                    animeNames.Add(sArr[1]);
                     //0 = image in base64
                     //1 = anime title
                     //2 = anime link
@@ -439,11 +437,8 @@ namespace AnimeViewer
             this.favEntries.Clear();
             this.flowLayoutPanel1.Controls.Clear();
 
-            Thread search = new Thread(Search);
-            search.Start();
-            // Join blocks until Search returns, so favEntries is complete before the loop below
-            // reads it.
-            search.Join();
+            // Search returns once favEntries is complete, before the loop below reads it.
+            Search();
 
             if (favEntries.Count > 0)
             {

@@ -73,6 +73,7 @@ namespace AnimeViewer.Tests
             TextBox search = (TextBox)favourites.Controls.Find("textBox1", true)[0];
             search.Text = "GARDEN";
             Assert.That(favourites.flowLayoutPanel1.Controls.Cast<favEntry>().Select(e => Label(e, "title")), Is.EqualTo(new[] { "Quiet Garden" }));
+            Until(() => favourites.favEntries[0].Width == favourites.flowLayoutPanel1.Width - 25);
             search.Text = "";
             Assert.That(favourites.flowLayoutPanel1.Controls.Count, Is.EqualTo(2));
         }
@@ -124,6 +125,7 @@ namespace AnimeViewer.Tests
             Assert.That(Media(player).URL, Is.EqualTo(site + "video/sky-high-knights/1/dub.mp4"));
             Assert.That(Item(player, "LanguageIndicator").Text, Is.EqualTo("English dubbed"));
             Assert.That(Media(Play(3)).URL, Is.EqualTo(site + "video/sky-high-knights/3/sub.mp4"), "an episode with no dub plays subbed");
+            Assert.That(Invoke(player, "extractVideoURL", "var ads = [];"), Is.Empty, "a 16th script with no link gives none");
         }
 
         [Test]
