@@ -487,7 +487,7 @@ namespace AnimeViewer
         
         
 
-        private void ToolStripMenuItem1_Click(object sender, EventArgs e)
+        private void LanguageSwitcher_Click(object sender, EventArgs e)
         {
             //Find the dubbed or subbed link and set the source to it
 
@@ -520,7 +520,7 @@ namespace AnimeViewer
             // This makes the next DocumentReady extract the video even when PreferDubs is set.
             ignoreChecks = true;
         }
-        private void poolLanguages()
+        private void pollLanguages()
         {
             string uncleanLanguagesHTML = (String)webControl1.ExecuteJavascriptWithResult("document.getElementsByClassName('sd-nav')[0].innerHTML");
 
@@ -557,7 +557,7 @@ namespace AnimeViewer
         private void Awesomium_Windows_Forms_WebControl_DocumentReady(object sender, DocumentReadyEventArgs e)
         {
             if (webControl1.IsDocumentReady) {
-                poolLanguages();
+                pollLanguages();
                 // With PreferDubs set, the first DocumentReady only looks for a dub link and may
                 // reload the page. Extraction happens on a later DocumentReady, once
                 // continueToExtract is true. A manual language switch sets ignoreChecks so the
@@ -710,7 +710,7 @@ namespace AnimeViewer
             this.LanguageSwitcher.Text = "Switch to ---";
             this.LanguageSwitcher.ToolTipText = "Switch languages";
             this.LanguageSwitcher.Visible = false;
-            this.LanguageSwitcher.Click += new EventHandler(this.ToolStripMenuItem1_Click);
+            this.LanguageSwitcher.Click += new EventHandler(this.LanguageSwitcher_Click);
             // 
             // webControl1
             // 
