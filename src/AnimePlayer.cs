@@ -15,7 +15,7 @@ namespace AnimeViewer
     public class AnimePlayer : Form
     {
         string videoUrl = "";
-        string url, animeEpisode, animeTitle, temp;
+        string url, animeEpisode, animeTitle;
         bool DownloadingFile = false;
         string saveFilter = "mp4|*.mp4";
         bool continueToExtract = false;
@@ -54,7 +54,6 @@ namespace AnimeViewer
             InitializeComponent();
 
             this.url = videoPageUrl;
-            this.animeEpisode = animeEpisode;
             this.animeEpisode = animeEpisode;
             this.animeTitle = animeTitle;
             this.Text = animeTitle + "-" + animeEpisode;
@@ -138,21 +137,18 @@ namespace AnimeViewer
                 {
 
                     string path = saveFileDialog1.FileName;
-                    temp = path;
                     // The download runs in the background. Progress and completion arrive through
                     // the handlers attached above.
                     webClient.DownloadFileAsync(new Uri(videoUrl), path);
                     //Log the download
 
                     string img = Convert.ToBase64String(imgToByteArray(this.img));
-                    string animeName = animeTitle;
-                    string animeEpisode = this.animeEpisode;
                     // The date is taken in UTC and written as day/month/year.
                     string date = DateTime.UtcNow.Date.ToString("dd'/'MM'/'yyyy");
 
                     
 
-                    logToDownloads(img, animeName, animeEpisode, date, path);
+                    logToDownloads(img, animeTitle, animeEpisode, date, path);
 
                     //Logging complete
                     
@@ -240,7 +236,6 @@ namespace AnimeViewer
         /// </summary>
         string convertData(double num)
         {
-            string text="";
             string unit;
             if (num > 1000000000)
             {
@@ -261,8 +256,7 @@ namespace AnimeViewer
             {
                 unit = "B"; 
             }
-            text = $"{num:0.00}"+" "+unit;
-            return text;
+            return $"{num:0.00}"+" "+unit;
         }
         string fileName = @"Resources/downloads.avd";
         void logToDownloads(string imageBytes,string animeName,string animeEpisode,string downloadDate, string filePath)
@@ -584,7 +578,7 @@ namespace AnimeViewer
                         {
                             if (doc.DocumentNode.Descendants("script").Any()) //ensures that it is actually a video page
                             {
-                                HtmlNode[] scripts = doc.DocumentNode.SelectNodes(".//script").ToArray<HtmlNode>(); //Extract all the scripts in order to locate the one containing the video URL
+                                HtmlNode[] scripts = doc.DocumentNode.SelectNodes(".//script").ToArray(); //Extract all the scripts in order to locate the one containing the video URL
 
                                 // The video link is read from the sixteenth script (index 15), and
                                 // only when the page has more than 16 scripts and that one holds a

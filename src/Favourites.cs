@@ -260,7 +260,7 @@ namespace AnimeViewer
         /// <summary>
         /// A relative path, resolved against the process's current directory.
         /// </summary>
-        string fileName = ("Resources/Favourites.avf");
+        string fileName = "Resources/Favourites.avf";
         public List<favEntry> favEntries;
         List<string> fileDataList, animeNames;
         favEntry fe;
