@@ -419,15 +419,15 @@ namespace AnimeViewer
             {
                 // Each ';'-separated piece can still hold several lines, so it is split on
                 // newlines before matching.
-                string[] t = item.Split('\n');//Trim the unicode rn
-                foreach (var item1 in t)
+                string[] lines = item.Split('\n');//Trim the unicode rn
+                foreach (var line in lines)
                 {
                     // Only the first line that starts with "var file" is used. If none is found,
                     // an empty string is passed on to cleanUpLink.
-                    if (item1.Trim().StartsWith("var file"))
+                    if (line.Trim().StartsWith("var file"))
                     {
                          
-                        video = item1.Trim();
+                        video = line.Trim();
                         stop = true;
                         break;
                     }

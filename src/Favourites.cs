@@ -269,7 +269,7 @@ namespace AnimeViewer
         string searchString;
         #endregion
 
-        #region newProgressBar
+        #region constructor
         public Favourites()
         {
             InitializeComponent();
