@@ -14,9 +14,9 @@ using WMPLib;
 
 namespace AnimeViewer.Tests
 {
-    // Each job run as a user would, against the stand-in site; dialogs are answered by clicking their buttons.
+    // Each test uses the program as a user would, against the stand-in site; dialogs are answered by clicking their buttons.
     [TestFixture, Apartment(ApartmentState.STA)]
-    public class JobTests
+    public class AnimeViewerTests
     {
         static string site;
         static byte[] cover;
