@@ -583,9 +583,10 @@ namespace AnimeViewer
                                 // The video link is read from the sixteenth script (index 15), and
                                 // only when the page has more than 16 scripts and that one holds a
                                 // link. Otherwise nothing plays and downloading stays disabled.
-                                if (scripts.Length > 16 && extractVideoURL(scripts[15].InnerText) != "")
+                                string link = scripts.Length > 16 ? extractVideoURL(scripts[15].InnerText) : "";
+                                if (link != "")
                                 {
-                                    videoUrl = extractVideoURL(scripts[15].InnerText);
+                                    videoUrl = link;
 
                                     axWindowsMediaPlayer1.URL = videoUrl;
                                     downloadEpisodeToolStripMenuItem.Enabled = true;

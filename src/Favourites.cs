@@ -436,7 +436,6 @@ namespace AnimeViewer
             this.favEntries.Clear();
             this.flowLayoutPanel1.Controls.Clear();
 
-            // Search returns once favEntries is complete, before the loop below reads it.
             Search();
 
             if (favEntries.Count > 0)
